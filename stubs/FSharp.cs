@@ -1,4 +1,4 @@
-// Stand-in for the parts of the F# runtime that module Main (003_part) was compiled against.
+// Stand-in for the parts of the F# runtime that module Main (JstmTest) was compiled against.
 namespace Microsoft.FSharp
 {
     public enum SourceLevelConstruct { Module, Closure }
