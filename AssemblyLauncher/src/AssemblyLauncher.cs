@@ -2,9 +2,7 @@ internal class AssemblyLauncher {
     private static int Main(string[] args) {
         System.AppDomain domain = System.AppDomain.CreateDomain("F# targeting NetFx 2.0");
         // With no arguments this throws IndexOutOfRangeException.
-        string assemblyPath = args[0];
         // The target's Main return value becomes this process's exit code.
-        int exitCode = domain.ExecuteAssembly(assemblyPath);
-        return exitCode;
+        return domain.ExecuteAssembly(args[0]);
     }
 }

@@ -43,8 +43,7 @@ public static partial class Main
     {
       // The counter is opened for reading on the current transaction before its field is read.
       Tx.Current.OpenRead(Main.tstCntr);
-      int value = Main.tstCntr.v;
-      this.cntr0.contents = value;
+      this.cntr0.contents = Main.tstCntr.v;
       return null;
     }
   }
@@ -63,9 +62,8 @@ public static partial class Main
 
     public override Unit Invoke(Unit unit)
     {
-      List<List<double>> received = Main.topMChan0.rcv();
       // The received value is kept in v0 so the caller can read it after the callback has run.
-      this.v0.contents = received;
+      this.v0.contents = Main.topMChan0.rcv();
       return null;
     }
   }
@@ -109,7 +107,7 @@ public static partial class Main
     public IntToDouble() { }
 
     public override double Invoke(int i) {
-      return (double)i;
+      return i;
     }
   }
 
@@ -148,8 +146,7 @@ public static partial class Main
 
     public override Unit Invoke(Unit unit)
     {
-      List<List<double>> received = mchn0.rcv();
-      this.v0.contents = received;
+      this.v0.contents = mchn0.rcv();
       return null;
     }
   }
